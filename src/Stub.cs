@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no state; its constructor does nothing.
+/// </summary>
+class Stub
+{
+	public Stub()
+	{
+	}
+}
