@@ -362,7 +362,7 @@ public static class Scenes
         Box(car, new Vector3(2, 1, 4));
         JCar drive = car.AddComponent<JCar>();
         drive.maxSpeed = 12;
-        drive.motorForce = 10;
+        drive.motorForce = 30;
         car.AddComponent<EnemyCar>().driveFromDistance = 20;
         Health health = car.AddComponent<Health>();
         health.health = health.maxHealth = 30;
