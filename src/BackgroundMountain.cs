@@ -21,9 +21,8 @@ public class BackgroundMountain : MonoBehaviour
 		float prevY=0;
 		for(int p=0;p<verts.Length;p+=2)
 		{
-			// z uses the vertex index p, which steps by 2, so columns sit 2*divW apart: width 100
-			// with 10 divisions gives z = 0, 20 … 180.
-			verts[p]=new Vector3(0,0,divW*p);
+			// Column p/2 sits at z = divW*(p/2): width 100 with 10 divisions gives z = 0, 10 … 90.
+			verts[p]=new Vector3(0,0,divW*(p/2));
 			float y=Random.Range(Mathf.Max(0,prevY-maxDiff),Mathf.Min(maxHeight,prevY+maxDiff));
 			// Within the last ten columns, a rise becomes a drop of maxDiff to 3*maxDiff, so the
 			// skyline descends toward the far end.
@@ -31,7 +30,7 @@ public class BackgroundMountain : MonoBehaviour
 				y=Mathf.Max(0,prevY-Random.Range(maxDiff,maxDiff*3));
 			if(p==0)
 				y=0;
-			verts[p+1]=new Vector3(0,y,divW*p);
+			verts[p+1]=new Vector3(0,y,divW*(p/2));
 			prevY=y;
 		}
 		int tIndex=0;

@@ -67,9 +67,8 @@ public class LevelDirector : MonoBehaviour {
 
         BackgroundMountain main = landscapeGo.transform.FindChild("Ground").GetComponent<BackgroundMountain>();
         main.maxHeight = maxHeights[Mathf.Min(currentWave, maxHeights.Length - 1)];
-        // Both lookups use the maxHeights length as their limit, so maxDiffs must be at least that
-        // long.
-        main.maxDiff = maxDiffs[Mathf.Min(currentWave, maxHeights.Length - 1)];
+        // Each lookup is limited by its own array's length.
+        main.maxDiff = maxDiffs[Mathf.Min(currentWave, maxDiffs.Length - 1)];
 
         foreach(BackgroundMountain mount in landscapeGo.GetComponentsInChildren<BackgroundMountain>())
         {

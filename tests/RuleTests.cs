@@ -110,4 +110,22 @@ public class RuleTests
         Line("3.1");
         Assert.Equal(3, Named("Trooper").Length);
     }
+
+    [Fact]
+    public void MountainColumnsSitOneDivisionApart()
+    {
+        Open("Game");
+        Mesh mesh = Named("Landscape")[0].transform.FindChild("Ground").GetComponent<MeshFilter>().mesh;
+        Assert.Equal(980f, mesh.vertices.Last().z);
+    }
+
+    [Fact]
+    public void EachHeightArrayIsLimitedByItsOwnLength()
+    {
+        Open("Game");
+        LevelDirector.Instance.maxDiffs = new[] { 0, 5 };
+        Player.transform.position = new Vector3(0, 1.5f, 1001);
+        Line("");
+        Assert.Equal(5f, Named("Landscape").Last().transform.FindChild("Ground").GetComponent<BackgroundMountain>().maxDiff);
+    }
 }
