@@ -21,7 +21,6 @@ namespace UnityEngine
         public bool isTrigger;
         public PhysicMaterial sharedMaterial;
 
-        internal Rigidbody body => GetComponent<Rigidbody>();
         internal Vector3 Center => transform.TransformPoint(center);
         internal Vector3 Half
         {
@@ -98,7 +97,8 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider a, Collider b) => ignored.Add((a, b));
         // The host's part: the layer collision settings of the project.
-        public static void IgnoreLayerCollision(int a, int b) => ignoredLayers.Add((System.Math.Min(a, b), System.Math.Max(a, b)));
+        public static void IgnoreLayerCollision(int a, int b) => ignoredLayers.Add(Layers(a, b));
+        static (int, int) Layers(int a, int b) => (System.Math.Min(a, b), System.Math.Max(a, b));
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) =>
             Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
@@ -145,7 +145,7 @@ namespace UnityEngine
                 b.angularVelocity = b.angularVelocity * Mathf.Max(0, 1 - b.angularDrag * dt);
             }
             Collider[] all = Colliders(-1);
-            Rigidbody[] bodies = all.Select(c => c.body).ToArray();
+            Rigidbody[] bodies = all.Select(c => c.rigidbody).ToArray();
             Vector3[] centers = all.Select(c => c.Center).ToArray(), extents = all.Select(c => c.Extent()).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Length; i++)
@@ -155,7 +155,7 @@ namespace UnityEngine
                     Vector3 gap = centers[i] - centers[j], reach = extents[i] + extents[j];
                     if ((bodies[i] == null && bodies[j] == null) || Mathf.Abs(gap.x) > reach.x || Mathf.Abs(gap.y) > reach.y
                         || Mathf.Abs(gap.z) > reach.z || ignored.Contains((a, c)) || ignored.Contains((c, a))
-                        || ignoredLayers.Contains((System.Math.Min(a.gameObject.layer, c.gameObject.layer), System.Math.Max(a.gameObject.layer, c.gameObject.layer))))
+                        || ignoredLayers.Contains(Layers(a.gameObject.layer, c.gameObject.layer)))
                         continue;
                     now.Add((a, c));
                     if (touching.Contains((a, c))) continue;
