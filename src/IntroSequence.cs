@@ -93,22 +93,22 @@ public class IntroSequence : MonoBehaviour {
 
         textMesh.transform.Rotate(0, yRot * yDir * Time.deltaTime, zRot * zDir * Time.deltaTime);
 
-        // Each axis reverses direction past its limit. eulerAngles returns 0 to 360, so the
-        // negative limits are never reached as written.
-        if(textMesh.transform.eulerAngles.y > 33f && yDir == 1f)
+        // Each axis reverses direction past its limit. eulerAngles returns 0 to 360, so each angle
+        // is read from -180 to 180.
+        if(Mathf.DeltaAngle(0f, textMesh.transform.eulerAngles.y) > 33f && yDir == 1f)
         {
             yDir = -1f;
         }
-        if (textMesh.transform.eulerAngles.y < -33f && yDir == -1f)
+        if (Mathf.DeltaAngle(0f, textMesh.transform.eulerAngles.y) < -33f && yDir == -1f)
         {
             yDir = 1f;
         }
 
-        if (textMesh.transform.eulerAngles.z > 8f && zDir == 1f)
+        if (Mathf.DeltaAngle(0f, textMesh.transform.eulerAngles.z) > 8f && zDir == 1f)
         {
             zDir = -1f;
         }
-        if (textMesh.transform.eulerAngles.z < -8f && zDir == -1f)
+        if (Mathf.DeltaAngle(0f, textMesh.transform.eulerAngles.z) < -8f && zDir == -1f)
         {
             zDir = 1f;
         }

@@ -113,6 +113,7 @@ namespace UnityEngine
         public static int Min(int a, int b) => System.Math.Min(a, b);
         public static float Max(float a, float b) => System.Math.Max(a, b);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
     }
 
     public static class Random
