@@ -26,7 +26,8 @@ public class Lightning : MonoBehaviour
     IEnumerator LightningEffect()
     {
         yield return new WaitForSeconds(Random.Range(minDelay, maxDelay));
-        for (int i = 0; i < Random.Range(minFlashes, maxFlashes); i++)
+        int flashes = Random.Range(minFlashes, maxFlashes);
+        for (int i = 0; i < flashes; i++)
         {
             sunShafts.sunShaftIntensity = Random.Range(minIntensity, maxIntensity);
             yield return new WaitForSeconds(Random.Range(.01f, .2f));
