@@ -29,9 +29,9 @@ public class PlayerTurret : MonoBehaviour {
 		
 		RaycastHit hit;
 		
-		Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 500f, mouseCatchLayer);
-		
-		dummyMouseTransform.position = hit.point;
+		// With no hit the helper keeps the last point, and the turret its aim.
+		if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 500f, mouseCatchLayer))
+			dummyMouseTransform.position = hit.point;
 		transform.LookAt(dummyMouseTransform);
 		
 		// Clamp
