@@ -331,6 +331,8 @@ namespace UnityEngine
 
         static void Remove(Object obj)
         {
+            // A child goes with its parent, so a later turn finds it gone already.
+            if (obj.destroyed) return;
             if (obj is Component c)
             {
                 c.gameObject.components.Remove(c);
