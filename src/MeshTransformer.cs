@@ -59,7 +59,7 @@ public class MeshTransformer : MonoBehaviour {
 		}
 		
 		// clamp the lerp factor
-		if(transformTime >= 1 && mode == 0){
+		if(transformTime >= 1 && mode == Mode.Transform){
 			transformTime = 1;
 			mode = Mode.Done;
 		}

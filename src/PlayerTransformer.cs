@@ -99,7 +99,7 @@ public class PlayerTransformer : MonoBehaviour {
 			transform.position = pos;
 		}
 		
-		if(mode == 0){
+		if(mode == Mode.Car){
 			jetFuel = Mathf.Clamp(jetFuel + (Time.deltaTime * 2f), 0f, 100f);			
 		}
 		else{
@@ -180,7 +180,7 @@ public class PlayerTransformer : MonoBehaviour {
 			}
 		}
 		
-		if(mode == 0){
+		if(mode == Mode.Car){
 			// The mesh
 			jetFX.SetActiveRecursively(true);
 			meshTransform.Transform(2f);
