@@ -84,7 +84,7 @@ public class EnemyDirector : MonoBehaviour {
                 
                 // Jets and cars come in from either side with equal chance and are turned 180 on y
                 // to face the player when they come from ahead.
-                bool fromRight = (Random.Range(0f, 1f) < 0.5f ? true:false);
+                bool fromRight = Random.Range(0f, 1f) < 0.5f;
                 float randomZ = target.position.z + (Random.Range(58f, 65f) * (fromRight ? 1 : -1));
                 Instantiate(jet, new Vector3(0, Random.Range(25f, 36f), randomZ), Quaternion.Euler(0, (fromRight ? 180 : 0), 0));
             }
@@ -97,7 +97,7 @@ public class EnemyDirector : MonoBehaviour {
             for(int i = 0; i < carCounts[level]; i++)
             {
 
-                bool fromRight = (Random.Range(0f, 1f) < 0.5f ? true : false);
+                bool fromRight = Random.Range(0f, 1f) < 0.5f;
                 float randomZ = target.position.z + (Random.Range(58f, 65f) * (fromRight ? 1 : -1));
                 RaycastHit hit;
                 Physics.Raycast(new Vector3(0, 50, randomZ), Vector3.down, out hit, 100f, layerMaskForPlacement.value);
