@@ -12,13 +12,13 @@ public class MenuGUI : MonoBehaviour {
         if (Input.anyKeyDown)
         {
             // The callback is set before fading so it is in place when the fade finishes.
-            Blackout.Instance.SetCallback(LoadGame);
+            Blackout.Instance.SetCallback(LoadIntro);
             Blackout.Instance.Fade(1f);
         }
 
 	}
 
-    void LoadGame()
+    void LoadIntro()
     {
         Application.LoadLevel("Intro");
         Blackout.Instance.Fade(0f);
