@@ -6,7 +6,7 @@ public class LevelDirector : MonoBehaviour {
 	static LevelDirector _instance;
     public Object landscape;
     GameObject landscapeGo;
-    GameObject pLandscapeGo;
+    GameObject previousLandscapeGo;
     public int currentWave;
     public Transform player;
     public int[] maxHeights;
@@ -46,9 +46,9 @@ public class LevelDirector : MonoBehaviour {
         }
 
         // The old landscape goes once the player is 500 short of that point, for wave 2 at 2000.
-        if(player.position.z > (currentWave * 1000) + ((currentWave - 1) * 500) - 500 && pLandscapeGo != null)
+        if(player.position.z > (currentWave * 1000) + ((currentWave - 1) * 500) - 500 && previousLandscapeGo != null)
         {
-            Destroy(pLandscapeGo);
+            Destroy(previousLandscapeGo);
         }
 	}
 
@@ -57,7 +57,7 @@ public class LevelDirector : MonoBehaviour {
         // The first call has no earlier landscape to keep.
         if(currentWave != 0)
         {
-            pLandscapeGo = landscapeGo;
+            previousLandscapeGo = landscapeGo;
         }
         landscapeGo = (GameObject)Instantiate(landscape, new Vector3(0, 0, currentWave * 1500), Quaternion.identity);
 
@@ -65,10 +65,10 @@ public class LevelDirector : MonoBehaviour {
         // new wave number.
         currentWave++;
 
-        BackgroundMountain main = landscapeGo.transform.FindChild("Ground").GetComponent<BackgroundMountain>();
-        main.maxHeight = maxHeights[Mathf.Min(currentWave, maxHeights.Length - 1)];
+        BackgroundMountain ground = landscapeGo.transform.FindChild("Ground").GetComponent<BackgroundMountain>();
+        ground.maxHeight = maxHeights[Mathf.Min(currentWave, maxHeights.Length - 1)];
         // Each lookup is limited by its own array's length.
-        main.maxDiff = maxDiffs[Mathf.Min(currentWave, maxDiffs.Length - 1)];
+        ground.maxDiff = maxDiffs[Mathf.Min(currentWave, maxDiffs.Length - 1)];
 
         foreach(BackgroundMountain mount in landscapeGo.GetComponentsInChildren<BackgroundMountain>())
         {
@@ -76,6 +76,6 @@ public class LevelDirector : MonoBehaviour {
         }
 
         // The physics block is built after every mesh has been generated.
-        main.GetComponent<PhysicsBlock>().Generate();
+        ground.GetComponent<PhysicsBlock>().Generate();
     }
 }
