@@ -8,10 +8,6 @@ public class BackgroundMountain : MonoBehaviour
 	public float maxDiff;
 	public float maxHeight;
 	
-	public BackgroundMountain()
-	{
-	}
-	
 	public void GenerateMesh()
 	{
 		Mesh mesh=new Mesh();
